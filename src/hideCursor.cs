@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HideCursor : MonoBehaviour {
+  void Start () {
+    Screen.showCursor = false;
+  }
+}
