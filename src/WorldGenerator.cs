@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 public delegate bool WhereCondition<T>(T item);
 
-public enum DoorType
-{
-	Thick = 0,
-	Thin = 1,
-}
-
 public enum EasingType
 {
 	Linear = 0,

@@ -15,7 +15,7 @@ public class TreadAnimation : MonoBehaviour {
 
   void Update() {
     var vel = Motor.movement.velocity;
-    m_animTime += (vel.x * vel.x + vel.y * vel.y) * 0.05f;
+    m_animTime += (vel.x * vel.x + vel.z * vel.z) * 0.05f;
     for (int i = 0; i < m_treads.Length; ++i) {
       m_treads[i]["Tread"].time = m_animTime + i * m_treadSpacing;
     }
