@@ -313,9 +313,11 @@ public class JobTests {
     Assert.All(intensities, i => Assert.InRange(i, 1, 6.2f));
     Assert.True(intensities.Distinct().Count() > 30);
     Assert.Equal(20, Game.All<Rotator>()[0].transform.eulerAngles.y, 0);
+    AnimationState tread = Game.Player.GetComponentInChildren<Animation>()["Tread"];
+    float standing = tread.time;
     Input.Held["Vertical"] = 1;
     Game.Run(0.5f);
-    Assert.True(Game.Player.GetComponentInChildren<Animation>()["Tread"].time > 10);
+    Assert.True(tread.time > standing + 10);
     Assert.False(Screen.showCursor);
   }
 }
