@@ -8,8 +8,6 @@ using UnityEngine;
 
 public static class Level {
   public static void Build(string levelName) {
-    Texture2D blank = new Texture2D();
-
     GameObject player = new GameObject("Player") { tag = "Player", layer = 8 };
     player.AddComponent<CharacterController>();
     CharacterMotor motor = player.AddComponent<CharacterMotor>();
@@ -18,7 +16,7 @@ public static class Level {
     player.AddComponent<CharacterImpactReceiver>();
     PlayerHealth health = player.AddComponent<PlayerHealth>();
     health.HurtSound = Sound(player, "HurtSound");
-    health.healthBarBackground = blank;
+    health.healthBarBackground = new Texture2D();
     health.healthBarForeground = new Texture2D();
     Player playerScript = player.AddComponent<Player>();
     playerScript.MovingSound = Sound(player, "MovingSound");

@@ -78,7 +78,7 @@ public static class Application {
   /// <summary>Host: one frame, then the destroys and a level load that it asked for.</summary>
   public static void RunFrame() {
     foreach (MonoBehaviour b in Behaviours())
-      if (!b.m_started && b.enabled && b.gameObject.activeInHierarchy && !b.m_destroyed) {
+      if (!b.m_started && Runs(b)) {
         b.m_started = true;
         if (Scene.Send(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
       }
@@ -109,6 +109,8 @@ public static class Application {
 
   static void Each(string message) {
     foreach (MonoBehaviour b in Behaviours())
-      if (b.m_started && b.enabled && b.gameObject.activeInHierarchy && !b.m_destroyed) Scene.Send(b, message);
+      if (b.m_started && Runs(b)) Scene.Send(b, message);
   }
+
+  static bool Runs(MonoBehaviour b) { return b.enabled && b.gameObject.activeInHierarchy && !b.m_destroyed; }
 }

@@ -82,7 +82,7 @@ public static class Physics {
   static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 
   internal static List<Collider> Colliders() {
-    return Scene.s_objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_components.OfType<Collider>()).Where(c => c.enabled).ToList();
+    return Scene.Active<Collider>().Where(c => c.enabled).ToList();
   }
 
   public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) {
@@ -123,7 +123,7 @@ public static class Physics {
 
   /// <summary>One step: bodies move by their velocity, then new contacts are told.</summary>
   internal static void Step() {
-    foreach (Rigidbody body in Scene.s_objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_components.OfType<Rigidbody>()).ToList())
+    foreach (Rigidbody body in Scene.Active<Rigidbody>().ToList())
       if (!body.isKinematic) {
         if (body.useGravity) body.velocity += Vector3.up * -9.81f * Time.deltaTime;
         body.transform.position += body.velocity * Time.deltaTime;
