@@ -30,7 +30,8 @@ public class DoorCube : MonoBehaviour
     {
         renderer.enabled = false;
         collider.enabled = false;
-        m_vfx.Play();
+        if (m_vfx)
+            m_vfx.Play();
     }
 	
 	// Update is called once per frame

@@ -74,7 +74,7 @@ public class Gun : MonoBehaviour {
       MuzzleFlash.Play();
       audio.Play();
     }
-    if (m_armedLerp.done && Input.GetButton("Fire2")) {
+    if (m_armedLerp.done && Input.GetButtonDown("Fire2")) {
       m_bArmed = !m_bArmed;
       if (m_bArmed) {
         m_armedLerp.Begin(0, 1, 0.5f);

@@ -93,6 +93,7 @@ public class Turret : MonoBehaviour {
       }
       AcquireTarget(20);
       if (m_target) {
+        PatrolSound.Stop();
         StartCoroutine(StateFire());
         yield break;
       } else {
@@ -139,6 +140,7 @@ public class Turret : MonoBehaviour {
             FiringEffect.Play();
             ShootSound.Play();
             hit.collider.SendMessage("Explode");
+            m_fireTimer = 1f / FiringRate;
             if (hit.transform == m_target) {
               m_target = null;
             }
@@ -146,6 +148,7 @@ public class Turret : MonoBehaviour {
             FiringEffect.Play();
             ShootSound.Play();
             hit.rigidbody.AddForceAtPosition(dir, hit.point, ForceMode.Impulse);
+            m_fireTimer = 1f / FiringRate;
           } else {
             m_target = null;
           }

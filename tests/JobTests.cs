@@ -119,9 +119,13 @@ public class JobTests {
     turret.transform.rotation = Quaternion.Euler(0, 180, 0);
     Game.Run(0.5f);
     Assert.Equal(Game.Player, turret.m_target);
-    Assert.True(turret.PatrolSound.isPlaying && turret.ShootSound.isPlaying);
+    Assert.True(!turret.PatrolSound.isPlaying && turret.ShootSound.isPlaying);
     Assert.Equal(0, Game.Player.GetComponent<PlayerHealth>().health % 20);
     Assert.True(Game.Player.GetComponent<PlayerHealth>().health < 100);
+    Transform vase = ((GameObject)Object.Instantiate(Resources.Load("Vase"), turret.Muzzle.TransformPoint(Vector3.forward), Quaternion.identity)).transform;
+    Game.Run(0.3f);
+    Assert.Equal(vase.collider, turret.LastFiredAt);
+    Assert.InRange(vase.rigidbody.velocity.magnitude, 0.5f, 2.5f);
   }
 
   [Fact]

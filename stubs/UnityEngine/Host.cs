@@ -16,6 +16,7 @@ public static class Input {
   static HashSet<string> s_heldLastFrame = new HashSet<string>();
 
   public static bool GetButton(string name) { return Held.ContainsKey(name); }
+  public static bool GetButtonDown(string name) { return GetKeyDown(name); }
   public static bool GetKeyDown(string key) { return Held.ContainsKey(key) && !s_heldLastFrame.Contains(key); }
   public static float GetAxis(string name) { return Held.TryGetValue(name, out float value) ? value : 0; }
   internal static void EndFrame() { s_heldLastFrame = new HashSet<string>(Held.Keys); }
