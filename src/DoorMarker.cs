@@ -21,16 +21,16 @@ public class DoorMarker : MonoBehaviour
     {
         if (Random.value <= SpawnChance)
         {
-            Transform prefab = Instantiate(Resources.Load("Door", typeof(Transform))) as Transform;
+            Transform door = Instantiate(Resources.Load("Door", typeof(Transform))) as Transform;
             Vector3 newPos = transform.position;
             // Keeps the prefab's own height as an offset above the marker.
-            newPos.y += prefab.position.y;
-            prefab.position = newPos;
-            prefab.rotation = transform.rotation;
+            newPos.y += door.position.y;
+            door.position = newPos;
+            door.rotation = transform.rotation;
 
             if (DoorType == DoorType.Thin)
             {
-                Transform doorway = prefab.Find("Frame");
+                Transform doorway = door.Find("Frame");
                 Vector3 scale = doorway.localScale;
                 scale.x /= 2.0f;
                 doorway.localScale = scale;
