@@ -78,7 +78,7 @@ public static class Application {
 
   /// <summary>Host: one frame, then the destroys and a level load that it asked for.</summary>
   public static void RunFrame() {
-    foreach (MonoBehaviour b in Behaviours())
+    foreach (MonoBehaviour b in Scene.Active<MonoBehaviour>().ToList())
       if (!b.m_started && Runs(b)) {
         b.m_started = true;
         if (Scene.Send(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
@@ -104,12 +104,8 @@ public static class Application {
     }
   }
 
-  static List<MonoBehaviour> Behaviours() {
-    return Scene.s_objects.SelectMany(g => g.m_components.OfType<MonoBehaviour>()).ToList();
-  }
-
   static void Each(string message) {
-    foreach (MonoBehaviour b in Behaviours())
+    foreach (MonoBehaviour b in Scene.Active<MonoBehaviour>().ToList())
       if (b.m_started && Runs(b)) Scene.Send(b, message);
   }
 
